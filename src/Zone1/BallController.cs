@@ -205,10 +205,10 @@ namespace Zone1
             trailGradient.colorKeys = new GradientColorKey[] { new GradientColorKey(clon, 0) };
             trailColor.color = trailGradient;
 
+            StartMoving();
+
             float sign = Mathf.Sign(GameManager.Instance.MainBall.Velocity.x);
             rigidbody.velocity = Quaternion.Euler(0, 0, sign * value) * GameManager.Instance.MainBall.Velocity;
-
-            StartMoving();
 
             if (toNormal != null)
                 StopCoroutine(toNormal);

@@ -18,6 +18,7 @@ namespace Zone1 {
         [HideInInspector]
         public Animator shield;
         Coroutine toNormal;
+        float currentModifier;
 
         public Vector2 Velocity {
             get { return rigidbody.velocity; }
@@ -97,12 +98,15 @@ namespace Zone1 {
         /// divides by the same value to undo it.
         /// </summary>
         public void SetShield(float value, float duration) {
+            // A second pickup first undoes the running widening, so the width stays value times
+            // the normal width and the newest coroutine divides it back once.
+            if (shield.GetBool("Shield"))
+                _SetNormal(currentModifier);
+            currentModifier = value;
             shield.transform.localScale = Vector3.Scale(shield.transform.localScale, new Vector3(value, 1f, 1f));
             collider.size = Vector3.Scale(collider.size, new Vector3(value, 1f, 1f));
             shield.SetBool("Shield", true);
 
-            // A second pickup multiplies the already widened size again, and only the newest
-            // coroutine survives to divide once, so a stacked widening stays.
             if (toNormal != null)
                 StopCoroutine(toNormal);
 

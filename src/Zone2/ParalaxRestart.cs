@@ -19,8 +19,7 @@ namespace Zone2
                 // so two copies can loop seamlessly.
                 if (transform.position.x <= -spriteRenderer.sprite.bounds.extents.x * 2.5f)
                 {
-                    // The y and z are reset to zero here, not kept.
-                    transform.position = Vector3.right * spriteRenderer.sprite.bounds.extents.x * 3f;
+                    transform.position = new Vector3(spriteRenderer.sprite.bounds.extents.x * 3f, transform.position.y, transform.position.z);
                 }
             }
         }
