@@ -133,7 +133,7 @@ namespace Host
             Box(Obj("Ceiling", null, 0, 5), 60, 1);
 
             Layer("Sky", 6, 0.2f);
-            Layer("Hills", 1, 0.5f);
+            Layer("Hills", 2, 0.5f);
             GameObject ground = Layer("Ground", 0, 1);
             foreach (float x in new[] { 8f, 20f })
                 Box(Obj("Enemy", ground, x, 0), 0.8f, 0.8f, true).gameObject.AddComponent<Zone2.EnemyController>();
