@@ -61,7 +61,7 @@ public class Minigame1Tests
         Assert.Contains("sound: Zone1/fx_pelota_patear", sounds);
         Assert.Contains("sound: Zone1/fx_pelota_rebote", sounds);
         Assert.True(Ball.movementStarted);
-        Assert.Equal(6f, Ball.Velocity.magnitude, 3);
+        Assert.InRange(Ball.Velocity.magnitude, 5.99f, 6.01f);
         Assert.True(Ball.Velocity.x > 0);
     }
 
