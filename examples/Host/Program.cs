@@ -80,17 +80,16 @@ namespace Host
                 Console.WriteLine("  open: " + string.Join(", ", Scenes.Panels.Where(p => GameObject.Find(p) != null)));
                 return;
             }
-            GameObject target = GameObject.Find(name) ?? EngineLoop.Objects.FirstOrDefault(o => o.name == name);
-            if (target == null)
+            var named = EngineLoop.Objects.Where(o => o.name == name).ToList();
+            if (named.Count == 0) Console.WriteLine("  " + name + ": none");
+            foreach (GameObject target in named.Where(o => o.activeInHierarchy).DefaultIfEmpty(named.FirstOrDefault()).Where(o => o != null))
             {
-                Console.WriteLine("  " + name + ": none");
-                return;
+                Rigidbody2D body = target.GetComponent<Rigidbody2D>();
+                Animator animator = target.GetComponent<Animator>();
+                Console.WriteLine("  " + name + ": position " + target.transform.position + (body == null ? "" : " velocity " + body.velocity)
+                    + " scale " + target.transform.localScale + " active " + target.activeInHierarchy
+                    + (animator == null ? "" : " animator " + string.Join(" ", animator.values.Select(v => v.Key + "=" + v.Value))));
             }
-            Rigidbody2D body = target.GetComponent<Rigidbody2D>();
-            Animator animator = target.GetComponent<Animator>();
-            Console.WriteLine("  " + name + ": position " + target.transform.position + (body == null ? "" : " velocity " + body.velocity)
-                + " scale " + target.transform.localScale + " active " + target.activeInHierarchy
-                + (animator == null ? "" : " animator " + string.Join(" ", animator.values.Select(v => v.Key + "=" + v.Value))));
         }
 
         static string Path(Transform t) { return t.parent == null ? t.gameObject.name : Path(t.parent) + "/" + t.gameObject.name; }
