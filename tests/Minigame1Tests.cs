@@ -184,10 +184,14 @@ public class Minigame1Tests
         Assert.Equal(1f, Ball.transform.localScale.x, 4);
         Assert.Equal(2f, paddle.size.x, 4);
 
+        var body = Play.Get<Rigidbody2D>("Ball");
+        Play.SetField(Ball, "speedMultiplayer", 0.8f);
+        body.gravityScale = 0.01f;
         Game.UpgradeToLentaBall();
         Assert.Equal(0.5f, (float)Play.Field(Ball, "speedMultiplayer"));
         Play.Do("wait 8.1");
-        Assert.Equal(1f, (float)Play.Field(Ball, "speedMultiplayer"));
+        Assert.Equal(0.8f, (float)Play.Field(Ball, "speedMultiplayer"));
+        Assert.Equal(0.01f, body.gravityScale);
     }
 
     [Fact]

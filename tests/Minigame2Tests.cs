@@ -61,6 +61,8 @@ public class Minigame2Tests
         Assert.True(Runner.position.y > 0.5f);
         Play.Do("press down", "wait 0.1");
         Assert.Equal(1f, Runner.localScale.y);
+        Play.Do("press up", "wait 0.6");
+        Assert.True(Runner.position.y < 2.01f);
         Play.Do("wait 2");
         Assert.Equal(0f, Runner.position.y, 2);
         Assert.False(Play.Get<PlayerController>("Player").Falling);

@@ -53,6 +53,7 @@ namespace Zone1
         ParticleSystem.ColorOverLifetimeModule trailColor;
 
         float currentModifier;
+        float normalSpeedMultiplayer;
 
         Coroutine toNormal;
 
@@ -224,10 +225,11 @@ namespace Zone1
             trailGradient.colorKeys = new GradientColorKey[] { new GradientColorKey(lenta, 0) };
             trailColor.color = trailGradient;
 
+            normalSpeedMultiplayer = speedMultiplayer;
             speedMultiplayer = value;
-            // The gravity scale is multiplied here but set back to a fixed 0.005 on reset, not
-            // divided.
+            // The gravity scale is multiplied here and divided back by the same value on reset.
             rigidbody.gravityScale *= value;
+            currentModifier = value;
 
             if (toNormal != null)
                 StopCoroutine(toNormal);
@@ -251,8 +253,8 @@ namespace Zone1
             }
             if (type== BallType.Lenta)
             {                
-                speedMultiplayer = 1;
-                rigidbody.gravityScale = 0.005f;
+                speedMultiplayer = normalSpeedMultiplayer;
+                rigidbody.gravityScale /= currentModifier;
             }
             else if (type == BallType.Clon)
             {

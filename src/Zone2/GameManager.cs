@@ -47,7 +47,9 @@ namespace Zone2
 
         private void Update()
         {
-            // The clock runs down from Start, before the countdown sets isInitialized.
+            // The clock runs down from Start, before the countdown sets isInitialized, and stops
+            // at zero so the run is lost once.
+            if (zoneTime <= 0) return;
             zoneTime -= Time.deltaTime;
             if (zoneTime <= 0)
             {

@@ -47,7 +47,8 @@ namespace Zone2
                 SwitchGravity();
             }
 
-            if (PlayerInputManager.Instance.input.actionJump)
+            // Like the switch, a jump starts only from the ground.
+            if (PlayerInputManager.Instance.input.actionJump && !Falling && !jumping)
             {
                 Jump();
             }
