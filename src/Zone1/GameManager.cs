@@ -211,7 +211,7 @@ namespace Zone1 {
             // Clones copy the main ball's current state, including any active ultra or slow
             // effect.
             BallController b = Instantiate(MainBall, balls);
-            b.GetComponent<BallController>().SetCloneBall(45f, 8f);
+            b.SetCloneBall(45f, 8f);
         }
 
         public void UpgradeShield() {
