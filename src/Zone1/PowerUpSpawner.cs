@@ -41,7 +41,7 @@ namespace Zone1 {
 
             // The int overload of Random.Range excludes the max, so r is 0 to 3 and prefabs needs
             // at least four entries.
-            int r = Mathf.FloorToInt(Random.Range(0, 4));
+            int r = Random.Range(0, 4);
             r = (r == 4) ? 3 : r;
 
             // Flooring gives a whole x offset from -7 to 6 around the spawner.
